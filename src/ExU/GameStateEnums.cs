@@ -1,0 +1,12 @@
+namespace ExU
+{
+	public enum GameStateEnums
+	{
+		None,
+		Intro,
+		Universe,
+		Star,
+		Planet,
+		Combat
+	}
+}

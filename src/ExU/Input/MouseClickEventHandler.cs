@@ -1,0 +1,4 @@
+namespace ExU.Input
+{
+	public delegate void MouseClickEventHandler(MouseDownMsg msg);
+}

@@ -1,0 +1,4 @@
+namespace ExU.Input
+{
+	public delegate void TurnReadyEventHandler(TurnReadyMsg msg);
+}

@@ -1,0 +1,7 @@
+namespace ExU.Simulation
+{
+	public interface ISimulation
+	{
+		void NextStep();
+	}
+}

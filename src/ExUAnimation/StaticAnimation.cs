@@ -1,0 +1,58 @@
+using System;
+using System.Drawing;
+using Microsoft.DirectX.DirectDraw;
+
+namespace ExUAnimation
+{
+    /// <summary>
+    /// Summary description for StatircAnimation.
+    /// </summary>
+    public class StaticAnimation : IAnimation
+    {
+        private Surface _surface;
+        private Rectangle _destRect;
+        private bool _transparent;
+
+        public void Draw(Surface surface, Point pos, int angle)
+        {
+            _destRect.Location = pos;
+            DrawFlags drawFlags = new DrawFlags();
+            drawFlags = DrawFlags.DoNotWait;
+            if (_transparent)
+            {
+                drawFlags |= DrawFlags.KeySource;
+            }
+            surface.Draw(_destRect, _surface, drawFlags);
+        }
+
+        public bool HitTest(Point pos)
+        {
+            return _destRect.Contains(pos);
+        }
+
+        public Size GetSize()
+        {
+            return _destRect.Size;
+        }
+
+        public Surface GetSurface()
+        {
+            return _surface;
+        }
+
+        public void SetSpeed(int speed)
+        {
+        }
+        public void Start()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+
+        public void Reset()
+        {
+        }
+    }
+}
