@@ -15,6 +15,12 @@ namespace ExUAnimation
         private int _orientation; //angle
 		private Size _hotSpot;
         private object _userData;
+
+		public Sprite(IAnimation animation)
+		{
+			_animMng = new AnimationManager();
+			_animMng.AddAnimation( animation);
+		}
 				
 		public void Draw(Surface surface)
 		{

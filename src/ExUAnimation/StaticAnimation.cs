@@ -13,6 +13,18 @@ namespace ExUAnimation
         private Rectangle _destRect;
         private bool _transparent;
 
+        public StaticAnimation(int surfaceId)
+            : this(surfaceId, false)
+        {
+        }
+
+        public StaticAnimation(int surfaceId, bool transparent)
+        {
+            _surface = SurfaceCache.Cache.GetSurface(surfaceId);
+            _destRect = new Rectangle(0, 0, _surface.SurfaceDescription.Width, _surface.SurfaceDescription.Height);
+            _transparent = transparent;
+        }
+
         public void Draw(Surface surface, Point pos, int angle)
         {
             _destRect.Location = pos;

@@ -21,6 +21,27 @@ namespace ExUAnimation
         int _frameCount;
         bool _isRunning;
 
+        /// <summary>
+        /// The surface holds the frames side by side, one row per rotation.
+        /// </summary>
+        public StdAnimation(int surfaceId, int animationFrames, int rotationFrames, bool transparent)
+        {
+            _surface = SurfaceCache.Cache.GetSurface(surfaceId);
+            _transparent = transparent;
+            _animFrames = animationFrames;
+            int width = _surface.SurfaceDescription.Width / animationFrames;
+            int height = _surface.SurfaceDescription.Height / rotationFrames;
+            _destRect = new Rectangle(0, 0, width, height);
+            _frameRects = new Rectangle[animationFrames, rotationFrames];
+            for (int a = 0; a < animationFrames; a++)
+            {
+                for (int r = 0; r < rotationFrames; r++)
+                {
+                    _frameRects[a, r] = new Rectangle(a * width, r * height, width, height);
+                }
+            }
+        }
+
 		public void SetSpeed(int speed)
 		{
 			_animationSpeed = speed;

@@ -274,6 +274,12 @@ namespace ExU.Input
     {        
         private Point _mousePos;
 
+        public MouseDownMsg( Point mousePos)
+            : base( null, false)
+        {
+            _mousePos = mousePos;
+        }
+
         public Point MousePos
         {
             get

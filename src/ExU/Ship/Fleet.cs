@@ -35,6 +35,19 @@ namespace ExU.Ship
 		private ArrayList _shipList = new ArrayList( 10);
 
 		/// <summary>
+		/// The fleet belongs to the ship's civilisation, starts at the star and joins its
+		/// civilisation's fleet list, which Destroy takes it off again.
+		/// </summary>
+		public Fleet( Star homeStar, SpaceShip ship)
+		{
+			_homeStar = homeStar;
+			_civ = ship.Civilisation;
+			_pos = homeStar.Pos;
+			Add( ship);
+			_civ.AddFleet( this);
+		}
+
+		/// <summary>
 		/// Civilisation must be set, because the fleet first takes itself off that civilisation's
 		/// fleet list and then drops all its ships.
 		/// </summary>
