@@ -1,9 +1,10 @@
 /*
  * Runs the game on the game thread. It loads the technologies and sprites, sets up the display and
  * the DirectX input, and handles the messages of InputManager that change the game as a whole:
- * a new game. Each frame fires the queued messages, lets the computer players act and renders the
+ * a new game, the end of a turn, a change of view and a finished production item. Each frame fires the queued messages, lets the computer players act and renders the
  * current view. The main window is only updated through its UpdateUIHandler, on its own thread.
  */
+using System.Collections;
 using System.Windows.Forms;
 using ExU.Graphic;
 using ExU.Input;
@@ -20,6 +21,10 @@ namespace ExU
 		private InputClass _directXInput = null;
 		private Universe _universe = null;
 		private View _view = null;
+		/// <summary>
+		/// The civilisations that have ended the current turn.
+		/// </summary>
+		private ArrayList _readyCivs = new ArrayList( 8);
 
 		public GameState( PictureBox drawBox, MainClass mainWnd)
 		{
@@ -30,7 +35,13 @@ namespace ExU
 			SpriteCache.Cache.CreateSpritesFromFile( DXUtil.MediaPath + "sprites.xml");
 			_directXInput = new InputClass( mainWnd);
 
-			InputManager.Instance.NewGameEvent += new NewGameEventHandler( OnNewGame);
+			InputManager input = InputManager.Instance;
+			input.NewGameEvent += new NewGameEventHandler( OnNewGame);
+			input.TurnReadyEvent += new TurnReadyEventHandler( OnTurnReady);
+			input.StarViewEvent += new StarViewEventHandler( OnStarView);
+			input.PlanetViewEvent += new PlanetViewEventHandler( OnPlanetView);
+			input.CancelEvent += new CancelEventHandler( OnCancel);
+			input.ProductionReadyEvent += new ProductionReadyEventHandler( OnProductionReady);
 		}
 
 		/// <summary>
@@ -50,10 +61,18 @@ namespace ExU
 
 		/// <summary>
 		/// A universe of about 20 stars with all five colours, the human player and three computer
-		/// players, each with a home planet.
+		/// players, each with a home planet. A game that runs is dropped first.
 		/// </summary>
 		private void OnNewGame( NewGameMsg msg)
 		{
+			if( _universe != null)
+			{
+				_view.Disconnect();
+				_universe.Disconnect();
+				PlayerManager.Instance.RemoveAllPlayers();
+				_readyCivs.Clear();
+			}
+
 			UniversumTypeInfo typeInfo = new UniversumTypeInfo();
 			typeInfo.StarCount = 20;
 			typeInfo.PersentBlueStars = 20;
@@ -82,6 +101,78 @@ namespace ExU
 			_mainWnd.UIParams.Year = _universe.Year;
 			_mainWnd.UIParams.Planet = null;
 			_mainWnd.UIParams.HeadLabelText = _mainWnd.Text;
+			UpdateUI();
+		}
+
+		/// <summary>
+		/// The turn runs once every player has ended it; a player that ends it twice counts once.
+		/// </summary>
+		private void OnTurnReady( TurnReadyMsg msg)
+		{
+			if( _readyCivs.Contains( msg.Civ) == false)
+				_readyCivs.Add( msg.Civ);
+
+			PlayerManager players = PlayerManager.Instance;
+			for( int i = 0; i < players.Count; i++)
+			{
+				if( _readyCivs.Contains( players[i].Civ) == false)
+					return;
+			}
+
+			_readyCivs.Clear();
+			players.NextStep();
+			_universe.NextStep();
+			_mainWnd.UIParams.Year = _universe.Year;
+			UpdateUI();
+		}
+
+		private void OnStarView( StarViewMsg msg)
+		{
+			_universe.CurrentStar = msg.ToStar;
+			ShowView( new StarView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Star, msg.ToStar.StarName);
+		}
+
+		private void OnPlanetView( PlanetViewMsg msg)
+		{
+			_universe.CurrentPlanet = msg.ToPlanet;
+			_mainWnd.UIParams.Planet = msg.ToPlanet;
+			ShowView( new PlanetView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Planet, msg.ToPlanet.Name);
+		}
+
+		/// <summary>
+		/// Back one view: from a planet to its star, from a star to the universe.
+		/// </summary>
+		private void OnCancel()
+		{
+			if( _view is PlanetView)
+			{
+				_universe.CurrentStar = _universe.CurrentPlanet.PlanetsStar;
+				ShowView( new StarView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Star, _universe.CurrentStar.StarName);
+			}
+			else if( _view is StarView)
+			{
+				ShowView( new UniverseView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Universe, _mainWnd.Text);
+			}
+		}
+
+		/// <summary>
+		/// Only the human player's items are announced; the planet tab shows the new state.
+		/// </summary>
+		private void OnProductionReady( ProductionReadyMsg msg)
+		{
+			if( msg.Civ != PlayerManager.Instance.CurPlayer.Civ)
+				return;
+
+			_mainWnd.UIParams.HeadLabelText = msg.Technology.Name + " built on " + msg.ToPlanet.Name;
+			UpdateUI();
+		}
+
+		private void ShowView( View view, GameStateEnums state, string headLabelText)
+		{
+			_view.Disconnect();
+			_view = view;
+			_mainWnd.UIParams.State = state;
+			_mainWnd.UIParams.HeadLabelText = headLabelText;
 			UpdateUI();
 		}
 

@@ -74,6 +74,12 @@ namespace ExU
             return id;
         }
 
+        public void RemoveAllPlayers()
+        {
+            _playerList.Clear();
+            _currentPlayer = null;
+        }
+
         public void SetUniverse(Universe universe)
         {
             for (int i = 0; i < _playerList.Count; i++)

@@ -1,8 +1,8 @@
 /*
  * Reacts to game messages from the input manager. A fleet departing gets its destination and a
  * fixed travel time. A fleet arriving is moved from its old star to the new one. A colony ship
- * founds a colony and is then removed from its star. The handlers subscribe once, when Universe
- * creates this object, and keep their delegates in fields.
+ * founds a colony and is then removed from its star. The handlers subscribe when Universe
+ * creates this object, and keep their delegates in fields so that Disconnect can unsubscribe them.
  */
 using ExU.Input;
 using ExU.Simulation;
@@ -27,6 +27,12 @@ namespace ExU
 			_colonizePlanetHandler = new ColonizePlanetEventHandler( ColonizePlanetHandler);
 			_inputManager.ColonizePlanetEvent += _colonizePlanetHandler;
 
+		}
+
+		public void Disconnect()
+		{
+			_inputManager.FleetFlyToEvent -= _fleetFlyToHandler;
+			_inputManager.ColonizePlanetEvent -= _colonizePlanetHandler;
 		}
 		
 		/// <summary>

@@ -81,6 +81,14 @@ namespace ExU.Simulation
 			return StarType.YellowStar;
 		}
 
+		/// <summary>
+		/// Stops this universe's handler from taking messages, when the game is dropped.
+		/// </summary>
+		public void Disconnect()
+		{
+			_simulationEventHandler.Disconnect();
+		}
+
 		public int GetStarCount()
 		{
 			return _stars.GetLength( 0);
