@@ -18,7 +18,11 @@ namespace ExU.Tests
 			game.WaitForComputerPlayers();
 		}
 
-		private static Universe MakeUniverse(int blue, int orange, int red, int green, int yellow)
+		/// <summary>
+		/// The universe's own message handler is disconnected at once, so that the game's
+		/// universe alone takes the messages.
+		/// </summary>
+		internal static Universe MakeUniverse(int blue, int orange, int red, int green, int yellow)
 		{
 			UniversumTypeInfo info = new UniversumTypeInfo();
 			info.StarCount = 40;
@@ -27,7 +31,9 @@ namespace ExU.Tests
 			info.PersentRedStars = red;
 			info.PersentGreenStars = green;
 			info.PersentYellowStars = yellow;
-			return new Universe(info);
+			Universe universe = new Universe(info);
+			universe.Disconnect();
+			return universe;
 		}
 
 		private static void AssertAllStars(Universe universe, params StarType[] types)
@@ -77,7 +83,7 @@ namespace ExU.Tests
 			}
 		}
 
-		private static TechItem ReadTechItem(string xml)
+		internal static TechItem ReadTechItem(string xml)
 		{
 			XmlTextReader reader = new XmlTextReader(new StringReader(xml));
 			reader.Read();
@@ -100,15 +106,21 @@ namespace ExU.Tests
 			Assert.Equal(TechKategorie.None, ReadTechItem("<TechItem><Name>X</Name><Kategorie></Kategorie></TechItem>").Kategorie);
 		}
 
+		/// <summary>
+		/// A technology the game has loaded.
+		/// </summary>
+		internal static TechItem Tech(string name)
+		{
+			for (int i = 0; i < TechnologyManager.Instance.Count; i++)
+				if (TechnologyManager.Instance[i].Name == name)
+					return TechnologyManager.Instance[i];
+			return null;
+		}
+
 		[Fact]
 		public void TheGameLoadsAColonyShipThatCanBeBuilt()
 		{
-			TechItem colonyShip = null;
-			for (int i = 0; i < TechnologyManager.Instance.Count; i++)
-				if (TechnologyManager.Instance[i].Name == "Colony Ship")
-					colonyShip = TechnologyManager.Instance[i];
-			Assert.NotNull(colonyShip);
-			Assert.Equal(TechKategorie.IsShip | TechKategorie.CanBeBuild, colonyShip.Kategorie);
+			Assert.Equal(TechKategorie.IsShip | TechKategorie.CanBeBuild, Tech("Colony Ship").Kategorie);
 		}
 	}
 }
