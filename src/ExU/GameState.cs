@@ -1,8 +1,9 @@
 /*
  * Runs the game on the game thread. It loads the technologies and sprites, sets up the display and
  * the DirectX input, and handles the messages of InputManager that change the game as a whole:
- * a new game, the end of a turn, a change of view and a finished production item. Each frame fires the queued messages, lets the computer players act and renders the
- * current view. The main window is only updated through its UpdateUIHandler, on its own thread.
+ * a new game, the end of a turn, a change of view and a finished production item. Each frame
+ * fires the queued messages, lets the computer players act and renders the current view. The
+ * main window is only updated through its UpdateUIHandler, on its own thread.
  */
 using System.Collections;
 using System.Windows.Forms;
