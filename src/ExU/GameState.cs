@@ -129,8 +129,7 @@ namespace ExU
 
 		private void OnStarView( StarViewMsg msg)
 		{
-			_universe.CurrentStar = msg.ToStar;
-			ShowView( new StarView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Star, msg.ToStar.StarName);
+			ShowStar( msg.ToStar);
 		}
 
 		private void OnPlanetView( PlanetViewMsg msg)
@@ -147,8 +146,7 @@ namespace ExU
 		{
 			if( _view is PlanetView)
 			{
-				_universe.CurrentStar = _universe.CurrentPlanet.PlanetsStar;
-				ShowView( new StarView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Star, _universe.CurrentStar.StarName);
+				ShowStar( _universe.CurrentPlanet.PlanetsStar);
 			}
 			else if( _view is StarView)
 			{
@@ -166,6 +164,12 @@ namespace ExU
 
 			_mainWnd.UIParams.HeadLabelText = msg.Technology.Name + " built on " + msg.ToPlanet.Name;
 			UpdateUI();
+		}
+
+		private void ShowStar( Star star)
+		{
+			_universe.CurrentStar = star;
+			ShowView( new StarView( _universe, InputManager.Instance, _mainWnd.DrawView), GameStateEnums.Star, star.StarName);
 		}
 
 		private void ShowView( View view, GameStateEnums state, string headLabelText)
