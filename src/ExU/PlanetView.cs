@@ -14,6 +14,7 @@ namespace ExU
 
         private Planet _planet = null;
         private Font _font = null;
+        private System.IntPtr _fontHandle;
 
         public PlanetView(Document document, InputManager inputManager, Control mainWnd)
             : base(document, inputManager, mainWnd)
@@ -24,6 +25,7 @@ namespace ExU
             InputMng.AddToBuildQueueEvent += _addToBuildQueueHandler;
 
             _font = new Font("Arial", 14.0f);
+            _fontHandle = _font.ToHfont();
         }
 
         public Universe GetDocument()
@@ -41,7 +43,7 @@ namespace ExU
         {
             surface.ColorFill(System.Drawing.Color.SaddleBrown);
             surface.ForeColor = Color.Black;
-            surface.FontHandle = _font.ToHfont();
+            surface.FontHandle = _fontHandle;
 
             int top = 50;
             for (int i = 0; i < _planet.Buidings.Count; i++)

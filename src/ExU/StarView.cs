@@ -22,12 +22,14 @@ namespace ExU
 		private ArrayList _colonyShipSprites = new ArrayList(5);
 		private MouseClickEventHandler _mouseClickHandler = null;
 		private Font _font = null;
+		private System.IntPtr _fontHandle;
 
 		public StarView(Document document, InputManager inputManager, 
 			Control mainWnd) : base(document, inputManager, mainWnd)
 		{
 			_star = GetDocument().CurrentStar;
 			_font = new Font("Arial", 14);
+			_fontHandle = _font.ToHfont();
 
 			_mouseClickHandler = new MouseClickEventHandler(OnMouseClickEvent);
 			InputMng.MouseClickEvent += _mouseClickHandler;
@@ -92,7 +94,7 @@ namespace ExU
 			surface.ColorFill(Color.Black);
 
 			surface.ForeColor = Color.Yellow;
-			surface.FontHandle = _font.ToHfont();
+			surface.FontHandle = _fontHandle;
 
 			switch(_star.Type)
 			{

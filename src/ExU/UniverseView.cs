@@ -13,6 +13,7 @@ namespace ExU
 		// Eigenschaftsvariablen fÃ¼r UniverseView
 		private Ship.Fleet _fleetToRelocate = null;
 		private Font _font = null;
+		private System.IntPtr _fontHandle;
 
 		private MouseClickEventHandler _mouseClickHandler = null;
 
@@ -23,6 +24,7 @@ namespace ExU
 			InputMng.MouseClickEvent += _mouseClickHandler;
 
 			_font = new Font("Arial", 7);
+			_fontHandle = _font.ToHfont();
 		}
 
 		public Universe GetDocument()
@@ -42,7 +44,7 @@ namespace ExU
 		{
 			Universe document = GetDocument();
 
-			surface.FontHandle = _font.ToHfont();
+			surface.FontHandle = _fontHandle;
 			surface.ColorFill(Color.Black);
 
 			DrawStars(document, surface);
