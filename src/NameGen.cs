@@ -105,7 +105,8 @@ public class NameGen
 
             r = VokVerteilung(strBuilder.ToString());
         }
-        while(r<0.25 || r>0.55);
+        // a single letter is all vowel or none, so only longer names are held to the ratio
+        while(nameLen > 1 && (r<0.25 || r>0.55));
         return strBuilder.ToString();
     }
 }

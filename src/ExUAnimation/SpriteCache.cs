@@ -134,8 +134,9 @@ namespace ExUAnimation
 
 
             }
-            catch (XmlException)
+            catch (XmlException e)
             {
+                throw new XmlException("SpriteCache: " + fileName + " is malformed!", e);
             }
         }
     }

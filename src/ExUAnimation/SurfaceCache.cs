@@ -51,7 +51,10 @@ namespace ExUAnimation
                 SurfaceItem item = new SurfaceItem( bitmapFileName);                        
                 SurfaceDescription surfaceDesc = new SurfaceDescription();                                    
                               
-                item._surface = new Surface(new System.Drawing.Bitmap(bitmapFileName), surfaceDesc, _device); 
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(bitmapFileName))
+                {
+                    item._surface = new Surface(bitmap, surfaceDesc, _device);
+                }
 
 
                 _surfaceList.Add(surfaceID, item);
@@ -59,6 +62,7 @@ namespace ExUAnimation
             catch (Exception e)
             {
                 Console.WriteLine("{0} Exception caught.", e);
+                throw;
             }
         }
 

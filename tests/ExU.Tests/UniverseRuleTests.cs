@@ -1,7 +1,10 @@
+using System;
 using System.IO;
+using System.Threading.Tasks;
 using System.Xml;
 using ExU.Science;
 using ExU.Simulation;
+using ExUAnimation;
 using Xunit;
 
 namespace ExU.Tests
@@ -81,6 +84,10 @@ namespace ExU.Tests
 						vowels++;
 				Assert.InRange((double)vowels / name.Length, 0.25, 0.55);
 			}
+
+			Task<string> letter = Task.Run(() => NameGen.Instance().GetName(1));
+			Assert.True(letter.Wait(5000), "a one-letter name never came");
+			Assert.Matches("^[A-Z]$", letter.Result);
 		}
 
 		internal static TechItem ReadTechItem(string xml)
@@ -121,6 +128,26 @@ namespace ExU.Tests
 		public void TheGameLoadsAColonyShipThatCanBeBuilt()
 		{
 			Assert.Equal(TechKategorie.IsShip | TechKategorie.CanBeBuild, Tech("Colony Ship").Kategorie);
+		}
+
+		[Fact]
+		public void SpriteFilesThatCannotBeLoadedFailTheLoad()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, "<sprites><surface id=\"90\" fileName=\"colonyship.bmp\">");
+				Assert.Throws<XmlException>(() => SpriteCache.Cache.CreateSpritesFromFile(file));
+
+				File.WriteAllText(file, "<sprites><surface id=\"91\" fileName=\"missing.bmp\"></surface></sprites>");
+				Exception missing = Record.Exception(() => SpriteCache.Cache.CreateSpritesFromFile(file));
+				Assert.NotNull(missing);
+				Assert.IsNotType<NullReferenceException>(missing);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 	}
 }
