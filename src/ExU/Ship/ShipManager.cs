@@ -59,6 +59,7 @@ namespace ExU.Ship
 				{
 					fleet.Destroy();
 					list.Remove( fleet);
+					i--;
 				}
 			}
 		}
