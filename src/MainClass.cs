@@ -478,7 +478,7 @@ public class MainClass : System.Windows.Forms.Form
     {
         MessageBox.Show(this, "TODO: Game Setup Dialog!");
 
-        _gameState.GameInputManager.AddGameMsg(new ExU.Input.NewGameMsg());
+        ExU.Input.InputManager.Instance.AddGameMsg(new ExU.Input.NewGameMsg());
     }
 
     private void MainClass_Closed(object sender, System.EventArgs e)
@@ -488,19 +488,19 @@ public class MainClass : System.Windows.Forms.Form
 
     private void directDrawBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
     {
-        _gameState.GameInputManager.AddGameMsg(new ExU.Input.MouseDownMsg(new Point(e.X, e.Y)));
+        ExU.Input.InputManager.Instance.AddGameMsg(new ExU.Input.MouseDownMsg(new Point(e.X, e.Y)));
     }
 
     private void turnBtn_Click(object sender, System.EventArgs e)
     {
-        _gameState.GameInputManager.AddGameMsg(new ExU.Input.TurnReadyMsg(null));
+        ExU.Input.InputManager.Instance.AddGameMsg(new ExU.Input.TurnReadyMsg(null));
     }
 
     private void MainClass_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
     {
         if (e.KeyCode == Keys.Escape)
         {
-            _gameState.GameInputManager.AddGameMsg(new ExU.Input.CancelMsg());
+            ExU.Input.InputManager.Instance.AddGameMsg(new ExU.Input.CancelMsg());
         }
     }
 
@@ -512,7 +512,7 @@ public class MainClass : System.Windows.Forms.Form
             return;
         }
         productionQueueLBox.Items.Add(techItem);
-        _gameState.GameInputManager.AddGameMsg(new ExU.Input.AddToBuildQueueMsg(techItem));
+        ExU.Input.InputManager.Instance.AddGameMsg(new ExU.Input.AddToBuildQueueMsg(techItem));
     }
 
     public UpdateUIParams UIParams
