@@ -173,6 +173,13 @@ namespace ExU.Tests
 
 			Assert.Equal(new object[] { own, othersTurn }, fired.ToArray());
 			Assert.Same(human, own.Civ);
+
+			// Turn pressed before any game has started
+			InputManager noGame = new InputManager();
+			noGame.TurnReadyEvent += msg => fired.Add(msg);
+			noGame.AddGameMsg(new TurnReadyMsg(null));
+			noGame.FireEvents();
+			Assert.Equal(2, fired.Count);
 		}
 
 		/// <summary>

@@ -178,6 +178,12 @@ namespace ExU.Input
                 return;
             }
 
+            if( msg.IsNetworkMsg && msg.Civ == null)
+            {
+                //no game yet, so there is no local player whose move this is
+                return;
+            }
+
             if( msg.IsNetworkMsg)
             {
                 int civBit = _localPlayerBitMask & (1 << msg.Civ.ID);
