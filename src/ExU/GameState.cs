@@ -185,13 +185,5 @@ namespace ExU
 		{
 			_mainWnd.BeginInvoke( _mainWnd.UpdateUIHandler);
 		}
-
-		public InputManager GameInputManager
-		{
-			get
-			{
-				return InputManager.Instance;
-			}
-		}
 	}
 }

@@ -178,14 +178,13 @@ namespace ExU.Input
                 return;
             }
 
-            if( msg.IsNetworkMsg && msg.Civ == null)
-            {
-                //no game yet, so there is no local player whose move this is
-                return;
-            }
-
             if( msg.IsNetworkMsg)
             {
+                //no game yet, so there is no local player whose move this is
+                if( msg.Civ == null)
+                {
+                    return;
+                }
                 int civBit = _localPlayerBitMask & (1 << msg.Civ.ID);
             }
                         
