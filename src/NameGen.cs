@@ -5,7 +5,7 @@ using Microsoft.DirectX.DirectDraw;
 public class NameGen
 {
     private static NameGen nameGen = null;
-    private double[,] WArr;
+    private double[,] _letterProbabilities;
 
     public static NameGen Instance()
     {
@@ -19,7 +19,7 @@ public class NameGen
 
     public NameGen()
     {
-        WArr = new double[28, 28];
+        _letterProbabilities = new double[28, 28];
     }
 
     public void LoadProfile(string fileName)
@@ -29,11 +29,11 @@ public class NameGen
 
         BinaryReader br = new BinaryReader(fs);
             
-        for (int n=0; n<WArr.GetLength(0); n++)
+        for (int n=0; n<_letterProbabilities.GetLength(0); n++)
         {
-            for (int m=0; m<WArr.GetLength(1); m++)
+            for (int m=0; m<_letterProbabilities.GetLength(1); m++)
             {
-                WArr[n, m] = br.ReadDouble();
+                _letterProbabilities[n, m] = br.ReadDouble();
             }
         }
 
@@ -75,7 +75,7 @@ public class NameGen
         
                 for (m=0; m<28; ++m)
                 {
-                    sum += WArr[v,m];
+                    sum += _letterProbabilities[v,m];
                     if (sum >= r) break;
                 }
                 if (sum == 1 && m==0)

@@ -46,7 +46,7 @@ namespace ExUAnimation
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             XmlNodeList spriteNodes = null;
-            XmlNodeList surfaceNode = null;
+            XmlNodeList surfaceNodes = null;
             XmlNodeList animationNodes = null;
 
 
@@ -59,8 +59,8 @@ namespace ExUAnimation
                 //
                 //Create Surface
                 //
-                surfaceNode = doc.GetElementsByTagName("surface");
-                foreach (XmlNode node in surfaceNode)
+                surfaceNodes = doc.GetElementsByTagName("surface");
+                foreach (XmlNode node in surfaceNodes)
                 {
                     SurfaceCache.Cache.CreateSurface(int.Parse(node.Attributes["id"].Value), DXUtil.MediaPath + node.Attributes["fileName"].Value);
                 }

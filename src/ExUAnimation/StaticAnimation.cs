@@ -5,7 +5,7 @@ using Microsoft.DirectX.DirectDraw;
 namespace ExUAnimation
 {
     /// <summary>
-    /// Summary description for StatircAnimation.
+    /// Summary description for StaticAnimation.
     /// </summary>
     public class StaticAnimation : IAnimation
     {

@@ -4,7 +4,7 @@ using Microsoft.DirectX.DirectDraw;
 namespace ExUAnimation
 {
     /// <summary>
-    /// Summary description for ExUSurfaceManager.
+    /// Summary description for SurfaceCache.
     /// </summary>
     public class SurfaceCache
     {

@@ -17,7 +17,7 @@ namespace ExU.Simulation
 	{
 		private string _name;
 		private Star _star;		
-		private Civilisation _isOwnedBy;
+		private Civilisation _ownedBy;
 		private int _maxPeople;
 		private int _curPeople;
 		/// <summary>
@@ -55,7 +55,7 @@ namespace ExU.Simulation
 			name.Append( index+1);
 			_name = name.ToString();
 			_maxPeople = 10;
-			_isOwnedBy = null;
+			_ownedBy = null;
 		}
 
 		public void NextStep()
@@ -138,7 +138,7 @@ namespace ExU.Simulation
 			{
 				if( techItem.Name == "Colony Ship")
 				{
-					_star.AddShip( new Ship.ColonyShip( _isOwnedBy));
+					_star.AddShip( new Ship.ColonyShip( _ownedBy));
 				}
 			}
 			else
@@ -162,13 +162,13 @@ namespace ExU.Simulation
 		{
 			get
 			{
-				return _isOwnedBy;
+				return _ownedBy;
 			}
 			// The value must not be null, because IsPlayersCiv is read from it straight away.
 			set
 			{
-				_isOwnedBy = value;
-				if( _isOwnedBy.IsPlayersCiv)
+				_ownedBy = value;
+				if( _ownedBy.IsPlayersCiv)
 				{
 					_star.IsVisible = true;
 				}
@@ -195,18 +195,18 @@ namespace ExU.Simulation
 		{
 			ArrayList list = new ArrayList( 100);
 
-			ArrayList psb = _isOwnedBy.KnownTechnologies;
+			ArrayList knownTechs = _ownedBy.KnownTechnologies;
 
-			TechItem tehi = null;
+			TechItem techItem = null;
 
-			for( int i=0; i<psb.Count; i++)
+			for( int i=0; i<knownTechs.Count; i++)
 			{
-				tehi = ((TechItem) psb[i]);
+				techItem = (TechItem) knownTechs[i];
 
-				if ((tehi.Kategorie & TechKategorie.CanBeBuild) == TechKategorie.CanBeBuild && 
-					!_allreadyBuild.Contains( tehi))
+				if ((techItem.Kategorie & TechKategorie.CanBeBuild) == TechKategorie.CanBeBuild && 
+					!_allreadyBuild.Contains( techItem))
 				{
-					list.Add( tehi);
+					list.Add( techItem);
 				}
 			}
 
