@@ -25,7 +25,7 @@ namespace ExU
 
         public Player this[int index]
         {
-            get { return (_playerList[index]) as Player; }
+            get { return _playerList[index] as Player; }
         }
 
         public static PlayerManager Instance

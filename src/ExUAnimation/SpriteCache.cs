@@ -32,7 +32,7 @@ namespace ExUAnimation
 
         public Sprite GetSprite(int spriteID)
         {
-            return ((Sprite)_spriteArray[spriteID]);
+            return (Sprite)_spriteArray[spriteID];
         }
 
         public void AddSprite(Sprite sprite, int id)

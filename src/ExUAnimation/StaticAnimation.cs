@@ -28,8 +28,7 @@ namespace ExUAnimation
         public void Draw(Surface surface, Point pos, int angle)
         {
             _destRect.Location = pos;
-            DrawFlags drawFlags = new DrawFlags();
-            drawFlags = DrawFlags.DoNotWait;
+            DrawFlags drawFlags = DrawFlags.DoNotWait;
             if (_transparent)
             {
                 drawFlags |= DrawFlags.KeySource;

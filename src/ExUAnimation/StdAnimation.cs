@@ -51,8 +51,7 @@ namespace ExUAnimation
 		{
 			_destRect.Location = pos;
 
-            DrawFlags drawFlags = new DrawFlags();
-            drawFlags = DrawFlags.DoNotWait;
+            DrawFlags drawFlags = DrawFlags.DoNotWait;
 			if( _transparent)
 			{				
 				drawFlags |= DrawFlags.KeySource;

@@ -120,11 +120,7 @@ namespace ExU.Science
                 kat = str.Replace( '|', ',');
             }
 
-            TechKategorie tk = TechKategorie.None;
-
-            tk = (TechKategorie)Enum.Parse( tk.GetType(), kat);
-            
-            return tk;
+            return (TechKategorie)Enum.Parse( typeof( TechKategorie), kat);
         }
 
         private string ReadXmlElement( XmlTextReader xmlReader, string name)

@@ -39,9 +39,7 @@ namespace ExU.Simulation
 			_sprite.Position = ExURandom.rand.NextPoint(790, 590);
 			_sprite.HotSpot = new Size( 13, 12);
 
-			// The cast is safe from negative values because GetAveragePlanetCount never returns
-			// less than 0.
-			_planets = new Planet[(uint)GetAveragePlanetCount( starType)];
+			_planets = new Planet[GetAveragePlanetCount( starType)];
 			for ( int i=0; i<_planets.GetLength(0); i++)
 			{
 				_planets[i] = new Planet( this, i);
@@ -88,19 +86,19 @@ namespace ExU.Simulation
 			switch( starType)
 			{
 				case StarType.BlueStar:
-					planetCount = (int) 4;
+					planetCount = 4;
 					break;
 				case StarType.OrangeStar:
-					planetCount = (int) 5;
+					planetCount = 5;
 					break;
 				case StarType.RedStar:
-					planetCount = (int) 3;
+					planetCount = 3;
 					break;
 				case StarType.GreenStar:
-					planetCount = (int) 2;
+					planetCount = 2;
 					break;
 				case StarType.YellowStar:
-					planetCount = (int) 6;
+					planetCount = 6;
 					break;
 			}
 			// A standard deviation of 3 spreads counts widely: a green star with mean 2 can draw
