@@ -68,7 +68,7 @@ namespace ExU
 							sprite.UserData = fleet[s];
 							x += 60;	// Platz zw. den Sprites
 
-							// In Liste einfÃ¼gen
+							// In Liste einfügen
 							_colonyShipSprites.Add(sprite);
 						}
 					}
@@ -120,7 +120,7 @@ namespace ExU
 					break;
 			}
 
-			// Dann kommt die 'SonnenflÃ¤che'
+			// Dann kommt die 'Sonnenfläche'
 			int len = 800;
 			surface.DrawCircle(-(len - 100), 300, len);
 

@@ -10,7 +10,7 @@ namespace ExU
 {
 	public class UniverseView : View
 	{
-		// Eigenschaftsvariablen fÃ¼r UniverseView
+		// Eigenschaftsvariablen für UniverseView
 		private Ship.Fleet _fleetToRelocate = null;
 		private Font _font = null;
 		private System.IntPtr _fontHandle;

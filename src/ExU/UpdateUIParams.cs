@@ -1,7 +1,7 @@
 namespace ExU
 {
 	/// <summary>
-	/// Parameter fÃ¼r die Funktion UpdateUI des MainForms - zusammengefasst
+	/// Parameter für die Funktion UpdateUI des MainForms - zusammengefasst
 	/// als ein Objekt.
 	/// </summary>
 	public class UpdateUIParams

@@ -1,9 +1,9 @@
 namespace ExU.Input
 {
 	/// <summary>
-	/// Sobald fÃ¼r ein Objekt alle notwendigen Informationen zusammen sind,
+	/// Sobald für ein Objekt alle notwendigen Informationen zusammen sind,
 	/// soll die Aufbauphase beginnen und dieser GameMessage
-	/// ausgelÃ¶st werden.
+	/// ausgelöst werden.
 	/// </summary>
 	public delegate void ProductionReadyEventHandler(ProductionReadyMsg msg);
 }

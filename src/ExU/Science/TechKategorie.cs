@@ -13,7 +13,7 @@ namespace ExU.Science
 		None = 0,
 		IsShipTech	= 1,	// Technologie trifft auf Schiffs/Bodensysteme zu
 		IsShip = 2,			// -" - auf Schiffe
-		CanBeBuild = 4,		// die Technologie ist verfÃ¼gbar / und nutzbar 
+		CanBeBuild = 4,		// die Technologie ist verfügbar / und nutzbar 
 		ProductionModificator = 256,	// -"- ist ein Produktionsmodifikator
 		ScienceModificator = 512,		// -"- ist ein Wissenschaftsmodifikator
 		AgricultureModificator = 1024,	// -"- ist ein LandwirtschaftsmodifiK
