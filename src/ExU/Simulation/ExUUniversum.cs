@@ -73,7 +73,7 @@ namespace ExU.Simulation
 			if( ranNo>= curOffset && ranNo < (curOffset+typeInfo.PersentGreenStars))
 				return StarType.GreenStar;
 			
-			curOffset += typeInfo.PersentYellowStars;
+			curOffset += typeInfo.PersentGreenStars;
 			if( ranNo>= curOffset && ranNo < (curOffset+typeInfo.PersentYellowStars))
 				return StarType.YellowStar;
 
